@@ -1,0 +1,87 @@
+using System;
+using System.Windows.Forms;
+using System.IO;
+using System.Net;
+
+namespace ISP
+{
+    internal class FirmwareLiveUpdate
+    {
+        public delegate DialogResult PromptUpdateCallback(String version);
+        public PromptUpdateCallback PromptUpdate;
+
+        private String fwMainVersion, fwSubVersion, prodType;
+
+        public FirmwareLiveUpdate(String fwMainVersion, String fwSubVersion, String prodType)
+        {
+            this.fwMainVersion = fwMainVersion;
+            this.fwSubVersion = fwSubVersion;
+            this.prodType = prodType;
+        }
+
+        private String Version { get { return fwMainVersion + "." + fwSubVersion; } }
+
+        public void CheckLatestVersionThread(String ignoreVersion)
+        {
+            var uriPath = "http://updates.example:800/Release/HRS/FW/";
+            var updateKind = "V" + fwMainVersion + "px";
+
+            var uriFile = uriPath + updateKind + "/HRS" + prodType + ".txt";
+
+            String tempPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+            WebClient client = new WebClient();
+
+            // Download Latest Version Information.
+            try
+            {
+                client.DownloadFile(uriFile, tempPath);
+            }
+            catch (Exception)
+            {
+                return;
+            }
+
+            //Read version info.
+            String[] info = File.ReadAllLines(tempPath);
+
+            if (info.Length < 2)
+                return;
+
+            String version = info[0].Trim();
+
+            if (String.Compare(version, Version) <= 0)
+                return;
+
+            if (String.Compare(version, ignoreVersion) == 0)
+                return;
+
+            if (PromptUpdate == null) //No one to prompt user.
+                throw new Exception();
+
+            //prompt user.
+            if (PromptUpdate(version) == DialogResult.No)
+                return;
+
+            String file = info[1].Trim();
+            String uriDownload = uriPath + updateKind + "/" + file;
+
+            String destPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+            //Download new firmware.
+            try
+            {
+                client.DownloadFile(uriDownload, destPath);
+            }
+            catch (Exception)
+            {
+                return;
+            }
+
+             FirmwareUpdate.Update(destPath, fwMainVersion, fwSubVersion);
+
+            File.Delete(tempPath);
+            File.Delete(destPath);
+        }
+    }
+}
