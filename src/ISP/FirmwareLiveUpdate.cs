@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using System.Net;
+using System.Configuration;
 
 namespace ISP
 {
@@ -23,7 +24,7 @@ namespace ISP
 
         public void CheckLatestVersionThread(String ignoreVersion)
         {
-            var uriPath = "http://updates.example:800/Release/HRS/FW/";
+            var uriPath = ConfigurationManager.AppSettings["LiveUpdateServer"] + "/Release/HRS/FW/";
             var updateKind = "V" + fwMainVersion + "px";
 
             var uriFile = uriPath + updateKind + "/HRS" + prodType + ".txt";

@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
+using System.Configuration;
 
 namespace LiveUpdate
 {
@@ -38,7 +39,7 @@ namespace LiveUpdate
         {
             lock (LiveUpdateLock.theLock)
             {
-                var uriPath = "http://updates.example:800/Release/HRS/AP/";
+                var uriPath = ConfigurationManager.AppSettings["LiveUpdateServer"] + "/Release/HRS/AP/";
                 var updateKind = "Main";
 
                 String urlLatest = uriPath + updateKind + "/latest.txt";

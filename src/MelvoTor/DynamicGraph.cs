@@ -18,9 +18,6 @@ namespace MelvoTor
         public enum TimeUnit_E
         {
             SECOND = 0,
-            /// <summary>
-            /// MINI_SECOND and MICRO_SECOND both get a "Time (ms)" axis title.
-            /// </summary>
             MINI_SECOND = 1,
             MICRO_SECOND = 2,
         }
@@ -91,7 +88,7 @@ namespace MelvoTor
             else if (_timeUnit == TimeUnit_E.MINI_SECOND)
             { pane.XAxis.Title.Text = "Time (ms)"; }
             else if (_timeUnit == TimeUnit_E.MICRO_SECOND)
-            { pane.XAxis.Title.Text = "Time (ms)"; }
+            { pane.XAxis.Title.Text = "Time (us)"; }
 
             // Scale
             Axis xAxis = this.GraphPane.XAxis;
@@ -386,7 +383,7 @@ namespace MelvoTor
             else if (_timeUnit == TimeUnit_E.MINI_SECOND)
             { pane.XAxis.Title.Text = "Time (ms)"; }
             else if (_timeUnit == TimeUnit_E.MICRO_SECOND)
-            { pane.XAxis.Title.Text = "Time (ms)"; }
+            { pane.XAxis.Title.Text = "Time (us)"; }
 
             Axis xAxis = this.GraphPane.XAxis;
             xAxis.Scale.Max = _timeMax;

@@ -8,7 +8,7 @@ namespace MelvoTor
     /// </summary>
     class LanguageSet
     {
-        private const string c_sHRSKeyName = "Software\\Mivoza\\HRS";
+        internal const string c_sHRSKeyName = "Software\\Mivoza\\HRS";
         private const string c_sLangValueName = "Language";
 
         /// <summary>

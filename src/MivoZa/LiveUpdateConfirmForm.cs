@@ -94,6 +94,7 @@ namespace MivoZa
             // 
             resources.ApplyResources(this.labelMessage, "labelMessage");
             this.labelMessage.Name = "labelMessage";
+            this.labelMessage.Click += new System.EventHandler(this.onMessageClick);
             // 
             // pictureIcon
             // 

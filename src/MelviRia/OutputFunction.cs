@@ -1,0 +1,6 @@
+namespace MelviRia
+{
+    enum OutputFunction
+    {
+    }
+}
