@@ -30,6 +30,8 @@ namespace MelvoTor.Tests
             using (new RegistrySnapshot())
             using (UpdateServer server = new UpdateServer())
             {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(LanguageSet.c_sHRSKeyName))
+                    key.DeleteValue("IgnoreVersion", false);
                 server.Files[LatestPath] = Encoding.ASCII.GetBytes("1.0.1.0\nMelvoTor-1.0.1.0\n");
                 server.Files[ZipPath] = new byte[] { 80, 75, 5, 6 };
                 String offer = null;
