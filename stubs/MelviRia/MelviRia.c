@@ -88,11 +88,16 @@ static FILE *openUtf16(const char16_t *file, const char *mode)
     return fopen(path, mode);
 }
 
+static void setConnected(bool state)
+{
+    connected = state;
+    if (connCB)
+        connCB(state);
+}
+
 static void *connectThread(void *arg)
 {
-    connected = true;
-    if (connCB)
-        connCB(true);
+    setConnected(true);
     return NULL;
 }
 
@@ -290,15 +295,11 @@ static void *burnThread(void *arg)
     burnCB(STATE_UPDATE, 100);
     sleepMs(100);
     burnCB(STATE_WAIT_RECONN, 100);
-    connected = false;
-    if (connCB)
-        connCB(false);
+    setConnected(false);
     sleepMs(200);
     fwMainVer = binImage[4];
     fwSubVer = binImage[5];
-    connected = true;
-    if (connCB)
-        connCB(true);
+    setConnected(true);
     burnCB(STATE_BURN_END, 100);
     return NULL;
 }
