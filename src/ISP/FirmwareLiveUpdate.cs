@@ -45,13 +45,14 @@ namespace ISP
 
             //Read version info.
             String[] info = File.ReadAllLines(tempPath);
+            File.Delete(tempPath);
 
             if (info.Length < 2)
                 return;
 
             String version = info[0].Trim();
 
-            if (String.Compare(version, Version) <= 0)
+            if (new System.Version(version).CompareTo(new System.Version(Version)) <= 0)
                 return;
 
             if (String.Compare(version, ignoreVersion) == 0)
@@ -76,12 +77,13 @@ namespace ISP
             }
             catch (Exception)
             {
+                File.Delete(destPath);
+                MessageBox.Show("Download Firmware Failed!", "Firmware Live Update");
                 return;
             }
 
              FirmwareUpdate.Update(destPath, fwMainVersion, fwSubVersion);
 
-            File.Delete(tempPath);
             File.Delete(destPath);
         }
     }

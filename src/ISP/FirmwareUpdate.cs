@@ -66,6 +66,7 @@ namespace ISP
 
                     MelvoTor.UpdateFWDlg f = new MelvoTor.UpdateFWDlg();
                     f.ShowDialog();
+                    f.Dispose();
 
                 }
 

@@ -93,6 +93,7 @@ namespace LiveUpdate
                     if (SHGetKnownFolderPath(new Guid("{374DE290-123F-4565-9164-39C4925E467B}") /* Downloads */, 0x4000 /*KF_FLAG_CREATE*/, new IntPtr(0), out path) >= 0)
                     {
                         destFolder = Marshal.PtrToStringUni(path);
+                        Marshal.FreeCoTaskMem(path);
                     }
                     else
                     {

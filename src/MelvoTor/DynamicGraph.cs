@@ -376,6 +376,7 @@ namespace MelvoTor
         {
             _timeMax = timeMax;
             _timeUnit = unit;
+            SetSampleTime(_SamplingTime);
 
             GraphPane pane = this.GraphPane;
             if (_timeUnit == TimeUnit_E.SECOND)

@@ -31,6 +31,7 @@ namespace MelvoTor
                         lang = langTest;
                     }
                 }
+                keySw.Close();
             }
 
             return lang;

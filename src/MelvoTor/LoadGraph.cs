@@ -64,8 +64,8 @@ namespace MelvoTor
         }
 
         /// <summary>
-        /// rate is samples per second; its sign can differ from min, and MajorStep is truncated to
-        /// an integer, so a span below 6 gives a step of 0.
+        /// rate is samples per second; its sign can differ from min, and MajorStep splits the span
+        /// into six.
         /// </summary>
         public void UpdateLoad(double max, double min, int rate, double[] loadArray) 
         {
@@ -74,7 +74,7 @@ namespace MelvoTor
             Axis yAxis = this.GraphPane.YAxis;
             yAxis.Scale.Max = max;
             yAxis.Scale.Min = min;
-            yAxis.Scale.MajorStep = (int)(max - min) / 6;
+            yAxis.Scale.MajorStep = (max - min) / 6;
             yAxis.Scale.MinorStep = yAxis.Scale.MajorStep / 2;
 
             this.GraphPane.CurveList[0].Clear();

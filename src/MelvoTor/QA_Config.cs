@@ -50,7 +50,6 @@ namespace MelvoTor
             _TestSecond = 5;
             _PassAbort = 10;
 
-            // The key is opened read-only and is not disposed here.
             RegistryKey keySw = Registry.CurrentUser.OpenSubKey(c_sHRSKeyName);
             if (keySw == null)
             {
@@ -105,6 +104,7 @@ namespace MelvoTor
                 {
                 }
             }
+            keySw.Close();
         }
 
         #endregion

@@ -104,6 +104,13 @@ namespace MelvoTor.Tests
                 update.CheckLatestVersionThread(null);
                 Assert.Equal(1, server.Count(FirmwarePath));
                 Assert.Contains("The selected Firmware Number is：1.1", answerer.Texts.Single());
+
+                String offered = null;
+                update = new FirmwareLiveUpdate("1", "9", "100");
+                update.PromptUpdate = version => { offered = version; return DialogResult.No; };
+                server.Files[FirmwareInfoPath] = Encoding.ASCII.GetBytes("1.10\nHRS100-1.10.bin\n");
+                update.CheckLatestVersionThread(null);
+                Assert.Equal("1.10", offered);
             }
         }
 
