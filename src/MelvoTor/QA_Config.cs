@@ -56,49 +56,45 @@ namespace MelvoTor
                 return;
             }
 
-            Object objSwitch;
-            if ((objSwitch = keySw.GetValue(c_sLowerBoundValueName)) != null)
+            Object objValue;
+            if ((objValue = keySw.GetValue(c_sLowerBoundValueName)) != null)
             {
-                string strSwitch = objSwitch.ToString();
                 try
                 {
-                    _LowerBound = int.Parse(strSwitch);
+                    _LowerBound = int.Parse(objValue.ToString());
                 }
                 catch
                 {
                 }
             }
 
-            if ((objSwitch = keySw.GetValue(c_sUpperBoundValueName)) != null)
+            if ((objValue = keySw.GetValue(c_sUpperBoundValueName)) != null)
             {
-                string strSwitch = objSwitch.ToString();
                 try
                 {
-                    _UpperBound = int.Parse(strSwitch);
+                    _UpperBound = int.Parse(objValue.ToString());
                 }
                 catch
                 {
                 }
             }
 
-            if ((objSwitch = keySw.GetValue(c_sTestSecondValueName)) != null)
+            if ((objValue = keySw.GetValue(c_sTestSecondValueName)) != null)
             {
-                string strSwitch = objSwitch.ToString();
                 try
                 {
-                    _TestSecond = int.Parse(strSwitch);
+                    _TestSecond = int.Parse(objValue.ToString());
                 }
                 catch
                 {
                 }
             }
 
-            if ((objSwitch = keySw.GetValue(c_sPassAbortValueName)) != null)
+            if ((objValue = keySw.GetValue(c_sPassAbortValueName)) != null)
             {
-                string strSwitch = objSwitch.ToString();
                 try
                 {
-                    _PassAbort = int.Parse(strSwitch);
+                    _PassAbort = int.Parse(objValue.ToString());
                 }
                 catch
                 {
