@@ -56,7 +56,7 @@ namespace ISP
                 else
                 {
                     if (MessageBox.Show("You are going to update the device firmware. Please be cautious as there are risks of losing data if improper options are performed during the period.\nAre you sure to be continue？\n\n" +
-                    "Current Firmware Number is：" + fwMainVersion + "." + fwSubVersion + "\nThe selected Firmware Number is：" + fwMainVer.ToString() + "." + fwSubVer.ToString() +
+                    "Current Firmware Number is：" + fwMainVersion + "." + fwSubVersion + "\nThe selected Firmware Number is：" + fwMainVer + "." + fwSubVer +
                         "\n\nWARNING :\n1. Do not turn off power or remove USB cable during updating the firmware.\n2. After pressing “OK”, the operation can not be cancelled.",
 
                         "MivoZa Firmware Update", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
@@ -64,7 +64,7 @@ namespace ISP
                         return;
                     }
 
-                    MelvoTor.UpdateFWDlg f = new MelvoTor.UpdateFWDlg();
+                    UpdateFWDlg f = new UpdateFWDlg();
                     f.ShowDialog();
                     f.Dispose();
 

@@ -28,7 +28,7 @@ namespace LiveUpdate
         {
             get
             {
-                return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+                return Assembly.GetExecutingAssembly().GetName().Version.ToString();
             }
         }
 
@@ -88,9 +88,9 @@ namespace LiveUpdate
                 }
                 else
                 {
-                    IntPtr path = new IntPtr();
+                    IntPtr path;
                     String destFolder;
-                    if (SHGetKnownFolderPath(new Guid("{374DE290-123F-4565-9164-39C4925E467B}") /* Downloads */, 0x4000 /*KF_FLAG_CREATE*/, new IntPtr(0), out path) >= 0)
+                    if (SHGetKnownFolderPath(new Guid("{374DE290-123F-4565-9164-39C4925E467B}") /* Downloads */, 0x4000 /*KF_FLAG_CREATE*/, IntPtr.Zero, out path) >= 0)
                     {
                         destFolder = Marshal.PtrToStringUni(path);
                         Marshal.FreeCoTaskMem(path);

@@ -61,11 +61,9 @@ namespace MelvoTor
             pane.YAxis.Title.Text = "mV";
             pane.XAxis.Title.Text = "Time (s)";
 
-            double max = 5;
-
             // Scale
             Axis xAxis = this.GraphPane.XAxis;
-            xAxis.Scale.Max = max;
+            xAxis.Scale.Max = 5;
             xAxis.Scale.MajorStep = 1;
             xAxis.Scale.MinorStep = 0.2;
             xAxis.MinorGrid.IsVisible = true;

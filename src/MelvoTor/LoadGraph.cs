@@ -92,7 +92,7 @@ namespace MelvoTor
                     second++;
                     sample = 0;
                 }
-                tg = ((double)sample / (double)rate) + second;
+                tg = ((double)sample / rate) + second;
                 this.GraphPane.CurveList[0].AddPoint(tg, loadArray[i]);
                 i++;
                 sample++;

@@ -1,5 +1,4 @@
 using System;
-using MivoZa;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
