@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Net;
 using System.Configuration;
+using LiveUpdate;
 
 namespace ISP
 {
@@ -52,7 +53,7 @@ namespace ISP
 
             String version = info[0].Trim();
 
-            if (new System.Version(version).CompareTo(new System.Version(Version)) <= 0)
+            if (ToolLiveUpdate._checkVersion(version, Version) <= 0)
                 return;
 
             if (String.Compare(version, ignoreVersion) == 0)

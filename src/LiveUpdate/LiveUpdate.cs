@@ -136,7 +136,7 @@ namespace LiveUpdate
         /// Compare dotted version strings.
         /// </summary>
         /// <returns>positive if server is bigger, 0 if server = tool, negative if server is smaller than tool</returns>
-        private int _checkVersion(String server, String tool)
+        internal static int _checkVersion(String server, String tool)
         {
             if (String.Compare(server, tool) == 0)
             {
